@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace PrinterSoftwareRecoveryTool
+{
+    public partial class App : Application
+    {
+    }
+}
