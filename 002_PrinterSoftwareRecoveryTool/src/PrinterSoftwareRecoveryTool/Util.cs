@@ -339,19 +339,23 @@ namespace PrinterSoftwareRecoveryTool
             var baseKeytPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
             // This throws if the Uninstall key is missing or any subkey cannot be opened. The
             // first entry with a matching name and a DisplayVersion wins.
-            var baseKey = Registry.LocalMachine.OpenSubKey(baseKeytPath, false);
-            foreach (var keyName in baseKey.GetSubKeyNames())
+            using (var baseKey = Registry.LocalMachine.OpenSubKey(baseKeytPath, false))
             {
-                var key = baseKeytPath + @"\" + keyName;
-                var keyInformation = Registry.LocalMachine.OpenSubKey(key, false);
-                var currentDisplayName = (string)keyInformation.GetValue("DisplayName");
-                if (currentDisplayName != null && currentDisplayName.Equals(displayName))
+                foreach (var keyName in baseKey.GetSubKeyNames())
                 {
-                    var sourceVerson = (string)keyInformation.GetValue("DisplayVersion");
-                    if (sourceVerson != null)
+                    var key = baseKeytPath + @"\" + keyName;
+                    using (var keyInformation = Registry.LocalMachine.OpenSubKey(key, false))
                     {
-                        sourceVerson = ConvertVersonDigits(sourceVerson, 4);
-                        return new Version(sourceVerson);
+                        var currentDisplayName = (string)keyInformation.GetValue("DisplayName");
+                        if (currentDisplayName != null && currentDisplayName.Equals(displayName))
+                        {
+                            var sourceVerson = (string)keyInformation.GetValue("DisplayVersion");
+                            if (sourceVerson != null)
+                            {
+                                sourceVerson = ConvertVersonDigits(sourceVerson, 4);
+                                return new Version(sourceVerson);
+                            }
+                        }
                     }
                 }
             }
@@ -880,15 +884,15 @@ namespace PrinterSoftwareRecoveryTool
             var softwareTypeDetail = SoftwareTypeDetail.Unknown;
 
             var range20Lower = new Version("2.0.0.0");
-            var range20Upper = new Version("2.0.0.0");
+            var range20Upper = new Version("2.1.0.0");
             var range21_22Upper = new Version("2.2.0.0");
 
-            if (range20Lower <= productVersion && productVersion <= range20Upper)
+            if (range20Lower <= productVersion && productVersion < range20Upper)
             {
                 // 2.0.x.x
                 softwareTypeDetail = SoftwareTypeDetail.PSA_Portable_V20;
             }
-            else if (range20Upper < productVersion && productVersion <= range21_22Upper)
+            else if (range20Upper <= productVersion && productVersion <= range21_22Upper)
             {
                 // 2.1.x.x - 2.2.x.x
                 softwareTypeDetail = SoftwareTypeDetail.PSA_Portable_V21_V22;
@@ -1035,9 +1039,10 @@ namespace PrinterSoftwareRecoveryTool
             {
                 // FileMode.Create truncates any existing library, which is why the backup must be
                 // taken first. The spooler is stopped beforehand so the file is not held open.
-                var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-                stream.Write(data, 0, data.Length);
-                stream.Close();
+                using (var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+                {
+                    stream.Write(data, 0, data.Length);
+                }
 
                 // Does the file exist?
                 if (File.Exists(filePath))
