@@ -437,9 +437,9 @@ namespace PrinterSoftwareRecoveryTool
 			}
 
 			// Not installed software
-			foreach (var list in notInstalledSoftwares)
+			foreach (var type in notInstalledSoftwares)
 			{
-				message += Util.GetSoftwareName(list) + " : Driver package is not installed.\n";
+				message += Util.GetSoftwareName(type) + " : Driver package is not installed.\n";
 			}
 
 			// MessageBox.Show blocks until the user closes it, so the exit code is returned only
@@ -476,9 +476,9 @@ namespace PrinterSoftwareRecoveryTool
 			}
 
 			// Not installed software
-			foreach (var list in notInstalledSoftwares)
+			foreach (var type in notInstalledSoftwares)
 			{
-				message += Util.GetSoftwareName(list) + " : Driver package is not installed.\n";
+				message += Util.GetSoftwareName(type) + " : Driver package is not installed.\n";
 			}
 
 			MessageBox.Show(message, "Result");

@@ -947,7 +947,7 @@ namespace PrinterSoftwareRecoveryTool
 
 
 
-        private static byte[] GetStarIOPortData(SoftwareTypeDetail softwareType, bool isX64)
+        private static byte[] GetStarIOPortData(SoftwareTypeDetail softwareTypeDetail, bool isX64)
         {
             Dictionary<SoftwareTypeDetail, byte[]> dataDictionary;
             if (isX64)
@@ -958,10 +958,10 @@ namespace PrinterSoftwareRecoveryTool
             {
                 dataDictionary = StarIOPortDictionaryX86;
             }
-            return GetLibraryData(dataDictionary, softwareType);
+            return GetLibraryData(dataDictionary, softwareTypeDetail);
         }
 
-        private static byte[] GetWindowsPrintingControllerData(SoftwareTypeDetail softwareType, bool isX64)
+        private static byte[] GetWindowsPrintingControllerData(SoftwareTypeDetail softwareTypeDetail, bool isX64)
         {
             Dictionary<SoftwareTypeDetail, byte[]> dataDictionary;
             if (isX64)
@@ -972,10 +972,10 @@ namespace PrinterSoftwareRecoveryTool
             {
                 dataDictionary = WindowsPrintingControllerDictionaryX86;
             }
-            return GetLibraryData(dataDictionary, softwareType);
+            return GetLibraryData(dataDictionary, softwareTypeDetail);
         }
 
-        private static byte[] GetWindowsPrintingController2Data(SoftwareTypeDetail softwareType, bool isX64)
+        private static byte[] GetWindowsPrintingController2Data(SoftwareTypeDetail softwareTypeDetail, bool isX64)
         {
             Dictionary<SoftwareTypeDetail, byte[]> dataDictionary;
             if (isX64)
@@ -986,15 +986,15 @@ namespace PrinterSoftwareRecoveryTool
             {
                 dataDictionary = WindowsPrintingController2DictionaryX86;
             }
-            return GetLibraryData(dataDictionary, softwareType);
+            return GetLibraryData(dataDictionary, softwareTypeDetail);
         }
 
-        private static byte[] GetLibraryData(Dictionary<SoftwareTypeDetail, byte[]> dataDictionary, SoftwareTypeDetail softwareType)
+        private static byte[] GetLibraryData(Dictionary<SoftwareTypeDetail, byte[]> dataDictionary, SoftwareTypeDetail softwareTypeDetail)
         {
             byte[] data = null;
-            if (dataDictionary.ContainsKey(softwareType))
+            if (dataDictionary.ContainsKey(softwareTypeDetail))
             {
-                data = dataDictionary[softwareType];
+                data = dataDictionary[softwareTypeDetail];
             }
 
             return data;
