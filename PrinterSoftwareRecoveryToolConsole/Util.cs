@@ -476,22 +476,22 @@ namespace PrinterSoftwareRecoveryTool
 
             var lowerVersionLists = new Dictionary<SoftwareType, Version>()
             {
-                {SoftwareType.PSA_Legacy, new Version("3.0.0.0")},
-                {SoftwareType.PSA_mPOP, new Version("1.0.0.0")},
-                {SoftwareType.PSA_Portable, new Version("2.0.0.0")},
-                {SoftwareType.PSA_BSC10, new Version("2.0.0.0")},
-                {SoftwareType.PSA_BSC10BR, new Version("2.0.0.0")},
-                {SoftwareType.PSA_TSP043, new Version("2.0.0.0")},
+                {SoftwareType.PSA_Legacy, new Version(Constants.MinimumProductVersionPSA_Legacy)},
+                {SoftwareType.PSA_mPOP, new Version(Constants.MinimumProductVersionPSA_mPOP)},
+                {SoftwareType.PSA_Portable, new Version(Constants.MinimumProductVersionPSA_Portable)},
+                {SoftwareType.PSA_BSC10, new Version(Constants.MinimumProductVersionPSA_BSC10)},
+                {SoftwareType.PSA_BSC10BR, new Version(Constants.MinimumProductVersionPSA_BSC10BR)},
+                {SoftwareType.PSA_TSP043, new Version(Constants.MinimumProductVersionPSA_TSP043)},
             };
 
             var upperVersionLists = new Dictionary<SoftwareType, Version>()
             {
-                {SoftwareType.PSA_Legacy, new Version("3.4.0.0")},
-                {SoftwareType.PSA_mPOP, new Version("1.5.0.0")},
-                {SoftwareType.PSA_Portable, new Version("2.2.0.0")},
-                {SoftwareType.PSA_BSC10, new Version("2.1.0.0")},
-                {SoftwareType.PSA_BSC10BR, new Version("2.1.0.0")},
-                {SoftwareType.PSA_TSP043, new Version("2.1.0.0")},
+                {SoftwareType.PSA_Legacy, new Version(Constants.MaximumProductVersionPSA_Legacy)},
+                {SoftwareType.PSA_mPOP, new Version(Constants.MaximumProductVersionPSA_mPOP)},
+                {SoftwareType.PSA_Portable, new Version(Constants.MaximumProductVersionPSA_Portable)},
+                {SoftwareType.PSA_BSC10, new Version(Constants.MaximumProductVersionPSA_BSC10)},
+                {SoftwareType.PSA_BSC10BR, new Version(Constants.MaximumProductVersionPSA_BSC10BR)},
+                {SoftwareType.PSA_TSP043, new Version(Constants.MaximumProductVersionPSA_TSP043)},
             };
 
             if (lowerVersionLists.ContainsKey(softwareType) && upperVersionLists.ContainsKey(softwareType))
